@@ -110,7 +110,7 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + parent.rotation * Vector3.Scale(parent.lossyScale, localPosition);
+			get => parent == null ? localPosition : parent.TransformPoint(localPosition);
 			set
 			{
 				if (parent == null)
@@ -130,6 +130,7 @@ namespace UnityEngine
 		}
 
 		internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
+		internal Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
@@ -156,8 +157,7 @@ namespace UnityEngine
 
 		internal bool Overlaps(BoxCollider other)
 		{
-			Vector3 a = transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
-			Vector3 b = other.transform.position + other.transform.rotation * Vector3.Scale(other.transform.lossyScale, other.center);
+			Vector3 a = transform.TransformPoint(center), b = other.transform.TransformPoint(other.center);
 			Vector3 reach = Vector3.Scale(transform.lossyScale, size) + Vector3.Scale(other.transform.lossyScale, other.size);
 			return System.Math.Abs(a.x - b.x) * 2 < reach.x && System.Math.Abs(a.y - b.y) * 2 < reach.y && System.Math.Abs(a.z - b.z) * 2 < reach.z;
 		}
