@@ -177,11 +177,14 @@ public class GameGUIFSM : MonoBehaviour
 		}
 	}
 
-	void FixedUpdate ()
+	void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Escape))
 		Application.Quit();
+	}
 
+	void FixedUpdate ()
+	{
 		// On restart the player eases toward -25 degrees yaw, and after failure toward 58 degrees.
 		if(gameReStart && !gameFailed)
 		{

@@ -9,11 +9,14 @@ public class cloudanim : MonoBehaviour
 	public GameGUIFSM fsm;
 	public int speed = 2;
 
-	void FixedUpdate()
+	void Update()
 	{
 		if(Input.GetKeyDown(KeyCode.Escape))
 		Application.Quit();
+	}
 
+	void FixedUpdate()
+	{
 		if(fsm.GameTime)
 		{
 			if(fsm.GameFailed)
