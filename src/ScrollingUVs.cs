@@ -21,7 +21,7 @@ public class ScrollingUVs : MonoBehaviour
 			// fails.
 			uvAnimationRate = new Vector2( 0.0f, 0.0f );
 
-			StartCoroutine(SnowEfeectDelay());
+			StartCoroutine(SnowEffectDelay());
 		}
 
 		// The offset keeps growing without wrapping; texture wrap repeats the image.
@@ -33,7 +33,7 @@ public class ScrollingUVs : MonoBehaviour
 		}
 	}
 
-	IEnumerator SnowEfeectDelay ()
+	IEnumerator SnowEffectDelay ()
 	{
 		// The snow effects stop one second after failure, so they do not stop at the same moment
 		// as the track.
