@@ -29,9 +29,7 @@ public class Giftbox : MonoBehaviour {
 		if(BaloonScript.CanFallGift)
 		{
 
-			Vector3 wantedPos = TargetBox.position ;
-			
-			Quaternion rotation = Quaternion.LookRotation(wantedPos - transform.position, Vector3.up);
+			Quaternion rotation = Quaternion.LookRotation(TargetBox.position - transform.position, Vector3.up);
 			// Turns a fraction of the way each frame, so a higher turnspeed reaches the target
 			// faster.
 			transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * turnspeed);
