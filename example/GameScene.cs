@@ -1,4 +1,4 @@
-// The start: builds the game's scene in code, as the engine would load it from the scene file,
+// Builds the game's scene in code, as the engine would load it from the scene file,
 // with blank placeholders for art, and runs the stand-in's frames between typed commands.
 using System;
 using System.Globalization;

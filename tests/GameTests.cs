@@ -8,7 +8,7 @@ using Xunit;
 // The stand-in's scene, clock and input are static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job through the scripts, on the start's scene or a small one.</summary>
+/// <summary>The game's rules through the scripts, on the example's scene or a small one.</summary>
 public class GameTests
 {
 	static GameScene Started(bool play = false)
