@@ -303,9 +303,9 @@ public class GameGUIFSM : MonoBehaviour
 	/// Maps each effect word to textEffecttextures 0 to 6. Unknown words leave the texture as it
 	/// is.
 	/// </summary>
-	public void TextEffectsTextureCalling (string time)
+	public void TextEffectsTextureCalling (string effect)
 	{
-		switch(time)
+		switch(effect)
 		{				
 			case "Cool":
 			texteffects.mainTexture = textEffecttextures[0];
