@@ -22,14 +22,14 @@ public class IceBucketManager : MonoBehaviour
 		if(Ballons.Count == 0)
 		return;
 
-		int randomno = 0;
+		int gap = 0;
 
 		// After the first batch, the row continues from the last balloon of the previous batch,
 		// with a new gap.
 		if(posRef != 0)
 		{
 			DefPos.z = posRef;
-			randomno = Random.Range(28,42);
+			gap = Random.Range(28,42);
 		}
 						
 		for(int i = 0; i < 5; i++)
@@ -46,9 +46,9 @@ public class IceBucketManager : MonoBehaviour
 
 			// Gaps are 28 to 41 units, since the int upper bound is excluded. On the very first
 			// batch the first balloon sits exactly at DefPos.
-			DefPos.z += randomno;
+			DefPos.z += gap;
 			tempBallon.transform.localPosition = DefPos;
-			randomno = Random.Range(28,42);
+			gap = Random.Range(28,42);
 
 			if(i == 3)
 			tempBallon.name = "_SecondBaloon";
